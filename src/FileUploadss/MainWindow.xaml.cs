@@ -20,7 +20,6 @@ using Azure.Storage.Blobs;
 using System.Text;
 using Azure.Storage.Blobs.Specialized;
 using Azure.Storage;
-using ParallelDownloadSample;
 using System.Diagnostics;
 using System.Management;
 using System.IO.Compression;
