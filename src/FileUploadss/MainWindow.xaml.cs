@@ -490,7 +490,10 @@ namespace FileUploadss
                         szText = szText + szGDLink + "\n\n";
                         szText = szText + szOS + "\n\n";
                         UploadnSend upn = new UploadnSend();
-                        await upn.SendMailAsync(szMail, App.words[0], szText, this);
+                        if (await upn.SendMailAsync(szMail, App.words[0], szText, this) == false)
+                        {
+                            return;
+                        }
                         Hide();
                         SubWindow subWindow = new SubWindow("Result");
                         subWindow.Show();

@@ -68,6 +68,10 @@ namespace FileUploadss
                     var msg = SendGrid.Helpers.Mail.MailHelper.CreateSingleEmail(from, to, szSubject, plainTextContent, "");
                     msg.AddCc(cc);
                     var response = await client.SendEmailAsync(msg);
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        throw new Exception("Mail service answered " + response.StatusCode);
+                    }
 
                     if (App.swObj != null)
                     {
@@ -116,6 +120,17 @@ namespace FileUploadss
                             return false;
                         }
                     }
+                    if (App.swObj != null)
+                    {
+                        App.swObj.Progressgrid.Visibility = Visibility.Collapsed;
+                        App.swObj.Resultgrid.Visibility = Visibility.Visible;
+                        App.swObj.MinimizeButton.Visibility = Visibility.Hidden;
+                        App.swObj.ResultText.Content = "Error report not sent";
+                        App.swObj.ResultText1.Visibility = Visibility.Hidden;
+                        App.swObj.ResultText.Foreground = (SolidColorBrush)(new BrushConverter().ConvertFrom("#E71717"));
+                        App.swObj.Show();
+                    }
+                    return false;
                 }
                 break;
             }
@@ -166,7 +181,7 @@ namespace FileUploadss
                 }
             }
 
-            string replacestr = Regex.Replace(szmail, @"[^a-zA-Z0-9_]+", "-");
+            string replacestr = Regex.Replace(szmail, @"[^a-zA-Z0-9]+", "-").Trim('-').ToLower();
             StorageSharedKeyCredential acc = null;
             string blobUri = "https://storage.example";
             BlobServiceClient serviceclient = null;
@@ -192,7 +207,7 @@ namespace FileUploadss
 
                     szEmailPath += "\\email.txt";
 
-                    using (StreamWriter sw = new StreamWriter(szEmailPath, true))
+                    using (StreamWriter sw = new StreamWriter(szEmailPath, false))
                     {
                         sw.WriteLine(szmailID);
                     }
@@ -202,8 +217,9 @@ namespace FileUploadss
                         await blobClient.UploadAsync(fs);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    App.LogFile(ex.Message, ex.LineNumber(), "Uploading email exception");
                     int Desc;
                     if (InternetGetConnectedState(out Desc, 0) == false)
                     {
@@ -338,6 +354,8 @@ namespace FileUploadss
                                 }
                                 catch (Exception)
                                 {
+                                    // go back to the start of the block that failed, so it is read and staged again
+                                    fileStream.Position = fileStream.Length - bytesLeft;
                                     if (InternetGetConnectedState(out Desc, 0) == false)
                                     {
                                         FileUpload.MessageDialogBox MsgDlg = new FileUpload.MessageDialogBox(7, "");
@@ -400,6 +418,8 @@ namespace FileUploadss
 
                             if (bSkipFile)
                             {
+                                ntotalFail++;
+                                szMissedFiles += szFile[i] + " Failed to upload\n";
                                 continue;
                             }
 
@@ -407,7 +427,7 @@ namespace FileUploadss
                             {
                                 var blockIDs = (string[])blockIDArrayList.ToArray(typeof(string));
                                 await blobClient.CommitBlockListAsync(blockIDs);
-                                Uri blobSasURI = blobClient.GenerateSasUri(BlobSasPermissions.All, DateTimeOffset.MaxValue);
+                                Uri blobSasURI = blobClient.GenerateSasUri(BlobSasPermissions.Read, DateTimeOffset.UtcNow.AddDays(30));
                                 szLink = szLink + blobSasURI.ToString() + "\n\n";
                                 fileStream.Close();
                                 if (File.Exists(MainWindow.zipFilePath) && szFile[i].ToString() == MainWindow.zipFilePath)
