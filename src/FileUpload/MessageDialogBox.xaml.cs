@@ -27,18 +27,18 @@ namespace FileUpload
         private extern static bool InternetGetConnectedState(out int Description, int ReservedValue);
 
         /// <summary>
-        /// Builds the dialog for alert code i: 0 asks to abort, 7 offers a retry, 10 shows only the
+        /// Builds the dialog for alert code nAlertCode: 0 asks to abort, 7 offers a retry, 10 shows only the
         /// error-log link, and any other unlisted code keeps the default Cancel/Ok text with no
         /// message. szFilename is read only by code 9.
         /// </summary>
-        public MessageDialogBox(int i, string szFilename)
+        public MessageDialogBox(int nAlertCode, string szFilename)
         {
             this.InitializeComponent();
             var bitmap = new BitmapImage();
             // The log link starts hidden so that only code 10 shows it in place of the text line.
             AlertContent2.Visibility = Visibility.Hidden;
             AlertContent.Visibility = Visibility.Visible;
-            switch (i)
+            switch (nAlertCode)
             {
                 case 0:
                     bitmap.BeginInit();

@@ -448,12 +448,12 @@ namespace FileUploadss
                 }
                 if (App.bCancel == false)
                 {
-                    szGDLink = UploadnSend.szLink;
-                    szGDLink = szGDLink.Replace(" ", "%20");
+                    szLink = UploadnSend.szLink;
+                    szLink = szLink.Replace(" ", "%20");
                     if (bSend == true)
                     {
                         szText = szComplaint + "\n\n";
-                        szText = szText + szGDLink + "\n\n";
+                        szText = szText + szLink + "\n\n";
                         szText = szText + szOS + "\n\n";
                         try
                         {
@@ -545,22 +545,22 @@ namespace FileUploadss
 
         private void ExitButton_MouseEnter(object sender, MouseEventArgs e)
         {
-            BitmapImage logo = new BitmapImage();
-            logo.BeginInit();
-            logo.UriSource = new Uri("pack://application:,,,/Images/window close 2.png");
-            logo.CacheOption = BitmapCacheOption.OnLoad;
-            logo.EndInit();
-            ExitButton_Img.Source = logo;
+            BitmapImage bImg = new BitmapImage();
+            bImg.BeginInit();
+            bImg.UriSource = new Uri("pack://application:,,,/Images/window close 2.png");
+            bImg.CacheOption = BitmapCacheOption.OnLoad;
+            bImg.EndInit();
+            ExitButton_Img.Source = bImg;
         }
 
         private void ExitButton_MouseLeave(object sender, MouseEventArgs e)
         {
-            BitmapImage logo = new BitmapImage();
-            logo.BeginInit();
-            logo.UriSource = new Uri("pack://application:,,,/Images/window close.png");
-            logo.CacheOption = BitmapCacheOption.OnLoad;
-            logo.EndInit();
-            ExitButton_Img.Source = logo;
+            BitmapImage bImg = new BitmapImage();
+            bImg.BeginInit();
+            bImg.UriSource = new Uri("pack://application:,,,/Images/window close.png");
+            bImg.CacheOption = BitmapCacheOption.OnLoad;
+            bImg.EndInit();
+            ExitButton_Img.Source = bImg;
         }
 
         private void RemoveBtn_Click(object sender, RoutedEventArgs e)

@@ -137,7 +137,7 @@ namespace FileUploadss
             return true;
         }
 
-        public static async Task<string> UploadBlob(ObservableCollection<string> szFile, string szmail, string szmailID)
+        public static async Task<string> UploadBlob(ObservableCollection<string> szFile, string szContainerName, string szMail)
         {
             if (szFile.Count > 0)
             {
@@ -175,13 +175,13 @@ namespace FileUploadss
 
             Regex regex = new Regex(@"[^a-zA-Z0-9_.]+");
             {
-                if (regex.IsMatch(szmail[szmail.Length - 1].ToString()))
+                if (regex.IsMatch(szContainerName[szContainerName.Length - 1].ToString()))
                 {
-                    szmail = szmail.Remove(szmail.Length - 1);
+                    szContainerName = szContainerName.Remove(szContainerName.Length - 1);
                 }
             }
 
-            string replacestr = Regex.Replace(szmail, @"[^a-zA-Z0-9]+", "-").Trim('-').ToLower();
+            string validContainerName = Regex.Replace(szContainerName, @"[^a-zA-Z0-9]+", "-").Trim('-').ToLower();
             StorageSharedKeyCredential acc = null;
             string blobUri = "https://storage.example";
             BlobServiceClient serviceclient = null;
@@ -194,7 +194,7 @@ namespace FileUploadss
                 {
                     acc = new StorageSharedKeyCredential("YOUR_STORAGE_ACCOUNT", "YOUR_STORAGE_ACCOUNT_KEY");
                     serviceclient = new BlobServiceClient(new Uri(blobUri), acc);
-                    containerClient = serviceclient.GetBlobContainerClient(replacestr);
+                    containerClient = serviceclient.GetBlobContainerClient(validContainerName);
                     await containerClient.CreateIfNotExistsAsync();
 
                     blobClient = containerClient.GetBlockBlobClient("email.txt");
@@ -209,7 +209,7 @@ namespace FileUploadss
 
                     using (StreamWriter sw = new StreamWriter(szEmailPath, false))
                     {
-                        sw.WriteLine(szmailID);
+                        sw.WriteLine(szMail);
                     }
 
                     using (var fs = File.OpenRead(szEmailPath))
