@@ -127,8 +127,6 @@ namespace FileUpload
             else if (CloseBtn_Text.Text=="Retry")
             {
                 FileUploadss.App.bRetry = true;
-                // Close is called again below; the Retry branch only needs to set bRetry.
-                this.Close();
             }
             this.Close();
         }

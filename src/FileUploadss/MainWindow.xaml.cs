@@ -134,8 +134,7 @@ namespace FileUploadss
                 App.trayIcon.Visible = false;
             }
 
-            Process pt = System.Diagnostics.Process.GetCurrentProcess();
-            pt.Kill();
+            Process.GetCurrentProcess().Kill();
 
             this.Close();
         }
@@ -166,12 +165,11 @@ namespace FileUploadss
 
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if ((int)msg == 0x8000)
+            if (msg == 0x8000)
             {
                 App.timer.Stop();
 
-                Process pt = Process.GetCurrentProcess();
-                pt.Kill();
+                Process.GetCurrentProcess().Kill();
 
                 this.Close();
             }
@@ -334,8 +332,7 @@ namespace FileUploadss
 
         private void CancelBtn_Click(object sender, RoutedEventArgs e)
         {
-            Process pt = System.Diagnostics.Process.GetCurrentProcess();
-            pt.Kill();
+            Process.GetCurrentProcess().Kill();
 
             this.Close();
         }
@@ -507,8 +504,7 @@ namespace FileUploadss
                     {
                         App.swObj.Show();
                     }
-                    string containername = "";
-                    containername = App.szUID.ToLower();
+                    string containername = App.szUID.ToLower();
                     if (containername == "" || containername.ToLower() == "null" || containername == "0")
                     {
                         var random = new Random();

@@ -64,8 +64,7 @@ namespace FileUploadss
                     string szSubject = szAppName + " - Error Report #" + GenRandom();
                     var to = new SendGrid.Helpers.Mail.EmailAddress("support@vendor.example");
                     var cc = new SendGrid.Helpers.Mail.EmailAddress("l2support@vendor.example");
-                    var plainTextContent = szBody;
-                    var msg = SendGrid.Helpers.Mail.MailHelper.CreateSingleEmail(from, to, szSubject, plainTextContent, "");
+                    var msg = SendGrid.Helpers.Mail.MailHelper.CreateSingleEmail(from, to, szSubject, szBody, "");
                     msg.AddCc(cc);
                     var response = await client.SendEmailAsync(msg);
                     if (!response.IsSuccessStatusCode)
@@ -165,7 +164,7 @@ namespace FileUploadss
             {
                 using (StreamWriter sw = new StreamWriter(System.Environment.CurrentDirectory + "\\errorlog.txt"))
                 {
-                    sw.WriteLine(ex.Message.ToString());
+                    sw.WriteLine(ex.Message);
                 }
             }
 
@@ -252,10 +251,10 @@ namespace FileUploadss
 
             for (int i = 0; i < totalFiles; i++)
             {
-                if (szFile[i].ToString() != "" && File.Exists(szFile[i].ToString()))
+                if (szFile[i] != "" && File.Exists(szFile[i]))
                 {
-                    string fileName = System.IO.Path.GetFileName(szFile[i].ToString());
-                    if (File.Exists(MainWindow.zipFilePath) || szFile[i].ToString() != MainWindow.zipFilePath)
+                    string fileName = System.IO.Path.GetFileName(szFile[i]);
+                    if (File.Exists(MainWindow.zipFilePath) || szFile[i] != MainWindow.zipFilePath)
                     {
                         if (App.swObj != null)
                         {
@@ -266,7 +265,7 @@ namespace FileUploadss
 
                         blobClient = containerClient.GetBlockBlobClient(fileName);
 
-                        using (var fileStream = File.OpenRead(szFile[i].ToString()))
+                        using (var fileStream = File.OpenRead(szFile[i]))
                         {
                             var blockIDArrayList = new ArrayList();
 
@@ -350,7 +349,7 @@ namespace FileUploadss
 
                                     // update bytes left
                                     bytesLeft = fileStream.Length - fileStream.Position;
-                                    App.nPercent = ((float)fileStream.Position / (float)fileStream.Length) * 100;
+                                    App.nPercent = ((float)fileStream.Position / fileStream.Length) * 100;
                                 }
                                 catch (Exception)
                                 {
@@ -430,7 +429,7 @@ namespace FileUploadss
                                 Uri blobSasURI = blobClient.GenerateSasUri(BlobSasPermissions.Read, DateTimeOffset.UtcNow.AddDays(30));
                                 szLink = szLink + blobSasURI.ToString() + "\n\n";
                                 fileStream.Close();
-                                if (File.Exists(MainWindow.zipFilePath) && szFile[i].ToString() == MainWindow.zipFilePath)
+                                if (File.Exists(MainWindow.zipFilePath) && szFile[i] == MainWindow.zipFilePath)
                                 {
                                     if (!App.words[0].Contains("Evmera Video Repair"))
                                         File.Delete(MainWindow.zipFilePath);
